@@ -1,0 +1,28 @@
+using System.Net;
+
+namespace Ixtelin.MiniInstaller
+{
+    class NetworkAvailability
+    {
+        /// <summary>
+        /// Any failure to open the page, including DNS, proxy or timeout errors, counts as offline.
+        /// </summary>
+        public static bool CheckForInternetConnection()
+        {
+            try
+            {
+                using (var client = new WebClient())
+                {
+                    using (client.OpenRead("http://www.google.com"))
+                    {
+                        return true;
+                    }
+                }
+            }
+            catch
+            {
+                return false;
+            }
+        }
+    }
+}
