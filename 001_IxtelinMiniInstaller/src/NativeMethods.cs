@@ -3,6 +3,28 @@ using System.Runtime.InteropServices;
 
 namespace Ixtelin.MiniInstaller
 {
+    [Flags]
+    public enum MoveFileFlags
+    {
+        MOVEFILE_REPLACE_EXISTING = 0x00000001,
+        MOVEFILE_COPY_ALLOWED = 0x00000002,
+        MOVEFILE_DELAY_UNTIL_REBOOT = 0x00000004,
+        MOVEFILE_WRITE_THROUGH = 0x00000008,
+        MOVEFILE_CREATE_HARDLINK = 0x00000010,
+        MOVEFILE_FAIL_IF_NOT_TRACKABLE = 0x00000020
+    }
+
+    /// <summary>
+    /// TOKEN_PRIVILEGES holding a single LUID_AND_ATTRIBUTES entry.
+    /// </summary>
+    [StructLayout(LayoutKind.Sequential, Pack = 1)]
+    internal struct TokPriv1Luid
+    {
+        public int Count;
+        public long Luid;
+        public int Attr;
+    }
+
     class NativeMethods
     {
         /// <summary>

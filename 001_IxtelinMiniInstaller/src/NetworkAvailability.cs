@@ -1,3 +1,4 @@
+using System.Configuration;
 using System.Net;
 
 namespace Ixtelin.MiniInstaller
@@ -6,6 +7,7 @@ namespace Ixtelin.MiniInstaller
     {
         /// <summary>
         /// Any failure to open the page, including DNS, proxy or timeout errors, counts as offline.
+        /// The page is the config's InternetCheckUrl.
         /// </summary>
         public static bool CheckForInternetConnection()
         {
@@ -13,7 +15,7 @@ namespace Ixtelin.MiniInstaller
             {
                 using (var client = new WebClient())
                 {
-                    using (client.OpenRead("http://www.google.com"))
+                    using (client.OpenRead(ConfigurationManager.AppSettings["InternetCheckUrl"] ?? "http://www.google.com"))
                     {
                         return true;
                     }

@@ -476,10 +476,10 @@ namespace Ixtelin.MiniInstaller
             // Raising goes through a local copy of the field, so an unsubscribe on another thread
             // between the null check and the call cannot turn the field null mid-raise. A handler
             // removed after the copy is taken may still receive this one notice.
-            EventHandler<ProgressEventArgs> progressEventHandler = this.progressEventHandler;
-            if (progressEventHandler != null)
+            EventHandler<ProgressEventArgs> setDownloadProgressHandler = this.setDownloadProgressHandler;
+            if (setDownloadProgressHandler != null)
             {
-                progressEventHandler(sender, e);
+                setDownloadProgressHandler(sender, e);
             }
         }
 
@@ -513,10 +513,10 @@ namespace Ixtelin.MiniInstaller
 
         protected virtual void SetInstallProgress(object sender, ProgressEventArgs e)
         {
-            EventHandler<ProgressEventArgs> progressEventHandler = this.progressEventHandler;
-            if (progressEventHandler != null)
+            EventHandler<ProgressEventArgs> installProgressHandler = this.installProgressHandler;
+            if (installProgressHandler != null)
             {
-                progressEventHandler(sender, e);
+                installProgressHandler(sender, e);
             }
         }
 

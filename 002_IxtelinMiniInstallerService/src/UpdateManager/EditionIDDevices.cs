@@ -1,5 +1,6 @@
 using Ixtelin.Storage;
 using Ixtelin.Emily.Common;
+using Ixtelin.MiniInstaller;
 using System.Collections.Generic;
 using System.Reflection;
 

@@ -1,4 +1,5 @@
 using Ixtelin.Storage;
+using Ixtelin.MiniInstaller;
 using System;
 using System.Globalization;
 using System.Reflection;

@@ -18,6 +18,18 @@ namespace rzwdetmgrlib {
 		DETECTEVENT_LAST = 3,
 	}
 	
+	/// <summary>
+	/// The attached device an event is about: its product ID and its device path.
+	/// </summary>
+	[TypeIdentifier("9d8f8e29-75c5-4a7d-8219-43eb93996eae", "rzwdetmgrlib._DETECTEVENTDATATYPE_")]
+	public struct _DETECTEVENTDATATYPE_ {
+		
+		public int PID;
+		
+		[MarshalAs(UnmanagedType.BStr)]
+		public string DevicePath;
+	}
+	
 	
 	/// <summary>
 	/// Embedded COM interop type matched by GUID; method order defines the vtable, so reordering or

@@ -1,0 +1,7 @@
+namespace Ixtelin.Emily.Common
+{
+    public interface ILogger
+    {
+        void Debug(string format, params object[] args);
+    }
+}
