@@ -21,7 +21,6 @@ namespace rzwdetmgrlib {
 	/// <summary>
 	/// The attached device an event is about: its product ID and its device path.
 	/// </summary>
-	[TypeIdentifier("9d8f8e29-75c5-4a7d-8219-43eb93996eae", "rzwdetmgrlib._DETECTEVENTDATATYPE_")]
 	public struct _DETECTEVENTDATATYPE_ {
 		
 		public int PID;
