@@ -36,7 +36,8 @@ namespace Ixtelin.UpdateClient
         }
 
         /// <summary>
-        /// Completion is true when something was installed, as a restart is then needed.
+        /// Updates the devices registered since the last call. Completion is true when something
+        /// was installed, as a restart is then needed.
         /// </summary>
         public void UpdateNInstall(WCF_IMiniInstallUICallback ui)
         {
@@ -54,6 +55,7 @@ namespace Ixtelin.UpdateClient
                         {
                             packages.AddRange(GetPackageList(client, server + pid.ToString("X4") + ".txt"));
                         }
+                        m_pids.Clear();
                     }
                 }
                 catch (WebException)
