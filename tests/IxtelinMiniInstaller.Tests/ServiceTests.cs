@@ -80,9 +80,10 @@ namespace IxtelinMiniInstaller.Tests
         [Fact]
         public void SignedInUsersDevicesAreStoredAsTheyComeAndGo()
         {
-            string userFile = Path.Combine(MainStorage.StorageFolder, "user.txt");
-            string stored = Path.Combine(MainStorage.StorageFolder, "tester.devices");
-            Directory.CreateDirectory(MainStorage.StorageFolder);
+            string storage = Path.Combine(RzUpdate.IxtelinFolder, "Storage");
+            string userFile = Path.Combine(storage, "user.txt");
+            string stored = Path.Combine(storage, "tester.devices");
+            Directory.CreateDirectory(storage);
             File.WriteAllText(userFile, "tester\n");
             File.Delete(stored);
             File.Delete(Device("0204"));
@@ -104,7 +105,7 @@ namespace IxtelinMiniInstaller.Tests
             EditionIDDevices.Register();
             File.WriteAllText(Device("0204"), "");
             Thread.Sleep(2000);
-            Assert.Empty(Directory.GetFiles(MainStorage.StorageFolder, "*.devices"));
+            Assert.Empty(Directory.GetFiles(storage, "*.devices"));
             File.Delete(Device("0204"));
             File.Delete(Device("0F0F"));
         }

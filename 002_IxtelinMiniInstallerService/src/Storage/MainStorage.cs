@@ -22,7 +22,7 @@ namespace Ixtelin.Storage
     /// </summary>
     public class MainStorage
     {
-        public static readonly string StorageFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "Ixtelin", "Storage");
+        private static readonly string StorageFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "Ixtelin", "Storage");
 
         private HashSet<int> m_supportedPIDs;
 
