@@ -48,7 +48,10 @@ namespace IxtelinMiniInstaller.Tests
         [Fact]
         public void LaterThenDeviceThenInstallThenRestartNow()
         {
-            File.Delete(Device("0203"));
+            foreach (string attached in Directory.GetFiles(Path.GetDirectoryName(Device("0203"))))
+            {
+                File.Delete(attached);
+            }
             App.Current = new App();
             new MiniInstallerVIewModel();
             Form window = Application.OpenForms[0];

@@ -101,7 +101,10 @@ namespace IxtelinMiniInstaller.Tests
 
             // Nobody signed in: nothing is stored.
             File.Delete(userFile);
-            File.Delete(stored);
+            foreach (string devices in Directory.GetFiles(storage, "*.devices"))
+            {
+                File.Delete(devices);
+            }
             EditionIDDevices.Register();
             File.WriteAllText(Device("0204"), "");
             Thread.Sleep(2000);
