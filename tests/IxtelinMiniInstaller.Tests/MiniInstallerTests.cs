@@ -48,10 +48,6 @@ namespace IxtelinMiniInstaller.Tests
         [Fact]
         public void LaterThenDeviceThenInstallThenRestartNow()
         {
-            foreach (string attached in Directory.GetFiles(Path.GetDirectoryName(Device("0203"))))
-            {
-                File.Delete(attached);
-            }
             App.Current = new App();
             new MiniInstallerVIewModel();
             Form window = Application.OpenForms[0];

@@ -25,6 +25,11 @@ namespace IxtelinMiniInstaller.Tests
 
         public ServiceFixture()
         {
+            // No device attached, whatever an earlier run left.
+            foreach (string attached in Directory.GetFiles(Path.GetDirectoryName(Device("0203"))))
+            {
+                File.Delete(attached);
+            }
             StartServer();
             m_service.Start();
         }
