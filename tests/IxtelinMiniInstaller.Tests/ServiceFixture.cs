@@ -26,7 +26,8 @@ namespace IxtelinMiniInstaller.Tests
         public ServiceFixture()
         {
             // No device attached, whatever an earlier run left.
-            foreach (string attached in Directory.GetFiles(Path.GetDirectoryName(Device("0203"))))
+            Directory.CreateDirectory(RzDetectManager.DevicesFolder);
+            foreach (string attached in Directory.GetFiles(RzDetectManager.DevicesFolder))
             {
                 File.Delete(attached);
             }

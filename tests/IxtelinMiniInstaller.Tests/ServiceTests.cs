@@ -86,8 +86,6 @@ namespace IxtelinMiniInstaller.Tests
             Directory.CreateDirectory(storage);
             File.WriteAllText(userFile, "tester\n");
             File.Delete(stored);
-            File.Delete(Device("0204"));
-            File.Delete(Device("0F0F"));
             EditionIDDevices.Register();
             int unsupported = 0;
             Singleton<MainStorage>.Instance.PIDNotSupportedEvent += e => unsupported = e.PID;
