@@ -69,6 +69,7 @@ namespace Ixtelin.MiniInstaller
             {
                 Log.LoggerInstance.Debug("RzWizard : {0} : {1}", MethodBase.GetCurrentMethod().Name, "CleanUp_SetFlagForIxtelinCore Create reboot key failed");
             }
+            rk?.Close();
         }
 
     }
