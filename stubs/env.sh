@@ -13,4 +13,4 @@ done
 sed "s#</configuration>#$map</configuration>#" /etc/mono/config > "$root/build/mono.config"
 export MONO_CONFIG="$root/build/mono.config" PATH="$root/stubs/bin:$PATH"
 dotnet build "$root" -nologo -v q
-sed -i 's#http://www.google.com#http://localhost:8000/#' "$root/001_IxtelinMiniInstaller/bin/Debug/net48/IxtelinMiniInstaller.exe.config"
+sed -i 's#http://www.google.com#http://localhost:8000/#' "$root/IxtelinMiniInstaller/bin/Debug/net48/IxtelinMiniInstaller.exe.config"
