@@ -49,13 +49,13 @@ namespace Ixtelin.MiniInstaller
                     // untouched. Handlers already running against the old list are therefore
                     // unaffected by this subscription. Combining with a null snapshot yields just
                     // the new handler, and combining a null handler leaves the list as it was.
-                    EventHandler<ProgressWaitingEventArgs> handler3 = (EventHandler<ProgressWaitingEventArgs>) Delegate.Combine(comparand, value);
+                    EventHandler<ProgressWaitingEventArgs> updated = (EventHandler<ProgressWaitingEventArgs>) Delegate.Combine(comparand, value);
                     // CompareExchange stores the combined list only if the field still holds the
                     // snapshot taken in this pass. It returns whatever the field held before the
                     // call, so a concurrent subscribe or unsubscribe between the read and the swap
                     // makes the result differ from the snapshot, and the loop retries against the
                     // newer list instead of overwriting it.
-                    downloadProgressWaitingHandler = System.Threading.Interlocked.CompareExchange<EventHandler<ProgressWaitingEventArgs>>(ref this.downloadProgressWaitingHandler, handler3, comparand);
+                    downloadProgressWaitingHandler = System.Threading.Interlocked.CompareExchange<EventHandler<ProgressWaitingEventArgs>>(ref this.downloadProgressWaitingHandler, updated, comparand);
                     // Reference equality, not delegate equality, is the test here. Two different
                     // invocation lists can compare equal by value, and only the exact instance
                     // proves the field was unchanged at the moment of the swap.
@@ -75,8 +75,8 @@ namespace Ixtelin.MiniInstaller
                     // list. If the handler was never subscribed, the copy equals the snapshot and
                     // the swap succeeds with no change. Removing the only handler leaves null,
                     // which the raise methods treat as "no subscribers".
-                    EventHandler<ProgressWaitingEventArgs> handler3 = (EventHandler<ProgressWaitingEventArgs>) Delegate.Remove(comparand, value);
-                    downloadProgressWaitingHandler = System.Threading.Interlocked.CompareExchange<EventHandler<ProgressWaitingEventArgs>>(ref this.downloadProgressWaitingHandler, handler3, comparand);
+                    EventHandler<ProgressWaitingEventArgs> updated = (EventHandler<ProgressWaitingEventArgs>) Delegate.Remove(comparand, value);
+                    downloadProgressWaitingHandler = System.Threading.Interlocked.CompareExchange<EventHandler<ProgressWaitingEventArgs>>(ref this.downloadProgressWaitingHandler, updated, comparand);
                     if (ReferenceEquals(downloadProgressWaitingHandler, comparand))
                     {
                         return;
@@ -93,8 +93,8 @@ namespace Ixtelin.MiniInstaller
                 while (true)
                 {
                     EventHandler<ProgressEventArgs> comparand = installationErrorHander;
-                    EventHandler<ProgressEventArgs> handler3 = (EventHandler<ProgressEventArgs>) Delegate.Combine(comparand, value);
-                    installationErrorHander = System.Threading.Interlocked.CompareExchange<EventHandler<ProgressEventArgs>>(ref this.installationErrorHander, handler3, comparand);
+                    EventHandler<ProgressEventArgs> updated = (EventHandler<ProgressEventArgs>) Delegate.Combine(comparand, value);
+                    installationErrorHander = System.Threading.Interlocked.CompareExchange<EventHandler<ProgressEventArgs>>(ref this.installationErrorHander, updated, comparand);
                     if (ReferenceEquals(installationErrorHander, comparand))
                     {
                         return;
@@ -107,8 +107,8 @@ namespace Ixtelin.MiniInstaller
                 while (true)
                 {
                     EventHandler<ProgressEventArgs> comparand = installationErrorHander;
-                    EventHandler<ProgressEventArgs> handler3 = (EventHandler<ProgressEventArgs>) Delegate.Remove(comparand, value);
-                    installationErrorHander = System.Threading.Interlocked.CompareExchange<EventHandler<ProgressEventArgs>>(ref this.installationErrorHander, handler3, comparand);
+                    EventHandler<ProgressEventArgs> updated = (EventHandler<ProgressEventArgs>) Delegate.Remove(comparand, value);
+                    installationErrorHander = System.Threading.Interlocked.CompareExchange<EventHandler<ProgressEventArgs>>(ref this.installationErrorHander, updated, comparand);
                     if (ReferenceEquals(installationErrorHander, comparand))
                     {
                         return;
@@ -125,8 +125,8 @@ namespace Ixtelin.MiniInstaller
                 while (true)
                 {
                     EventHandler<ProgressEventArgs> comparand = installProgressHandler;
-                    EventHandler<ProgressEventArgs> handler3 = (EventHandler<ProgressEventArgs>) Delegate.Combine(comparand, value);
-                    installProgressHandler = System.Threading.Interlocked.CompareExchange<EventHandler<ProgressEventArgs>>(ref this.installProgressHandler, handler3, comparand);
+                    EventHandler<ProgressEventArgs> updated = (EventHandler<ProgressEventArgs>) Delegate.Combine(comparand, value);
+                    installProgressHandler = System.Threading.Interlocked.CompareExchange<EventHandler<ProgressEventArgs>>(ref this.installProgressHandler, updated, comparand);
                     if (ReferenceEquals(installProgressHandler, comparand))
                     {
                         return;
@@ -139,8 +139,8 @@ namespace Ixtelin.MiniInstaller
                 while (true)
                 {
                     EventHandler<ProgressEventArgs> comparand = installProgressHandler;
-                    EventHandler<ProgressEventArgs> handler3 = (EventHandler<ProgressEventArgs>) Delegate.Remove(comparand, value);
-                    installProgressHandler = System.Threading.Interlocked.CompareExchange<EventHandler<ProgressEventArgs>>(ref this.installProgressHandler, handler3, comparand);
+                    EventHandler<ProgressEventArgs> updated = (EventHandler<ProgressEventArgs>) Delegate.Remove(comparand, value);
+                    installProgressHandler = System.Threading.Interlocked.CompareExchange<EventHandler<ProgressEventArgs>>(ref this.installProgressHandler, updated, comparand);
                     if (ReferenceEquals(installProgressHandler, comparand))
                     {
                         return;
@@ -157,8 +157,8 @@ namespace Ixtelin.MiniInstaller
                 while (true)
                 {
                     EventHandler<ProgressWaitingEventArgs> comparand = progressWaitingEventHandler;
-                    EventHandler<ProgressWaitingEventArgs> handler3 = (EventHandler<ProgressWaitingEventArgs>) Delegate.Combine(comparand, value);
-                    progressWaitingEventHandler = System.Threading.Interlocked.CompareExchange<EventHandler<ProgressWaitingEventArgs>>(ref this.progressWaitingEventHandler, handler3, comparand);
+                    EventHandler<ProgressWaitingEventArgs> updated = (EventHandler<ProgressWaitingEventArgs>) Delegate.Combine(comparand, value);
+                    progressWaitingEventHandler = System.Threading.Interlocked.CompareExchange<EventHandler<ProgressWaitingEventArgs>>(ref this.progressWaitingEventHandler, updated, comparand);
                     if (ReferenceEquals(progressWaitingEventHandler, comparand))
                     {
                         return;
@@ -171,8 +171,8 @@ namespace Ixtelin.MiniInstaller
                 while (true)
                 {
                     EventHandler<ProgressWaitingEventArgs> comparand = progressWaitingEventHandler;
-                    EventHandler<ProgressWaitingEventArgs> handler3 = (EventHandler<ProgressWaitingEventArgs>) Delegate.Remove(comparand, value);
-                    progressWaitingEventHandler = System.Threading.Interlocked.CompareExchange<EventHandler<ProgressWaitingEventArgs>>(ref this.progressWaitingEventHandler, handler3, comparand);
+                    EventHandler<ProgressWaitingEventArgs> updated = (EventHandler<ProgressWaitingEventArgs>) Delegate.Remove(comparand, value);
+                    progressWaitingEventHandler = System.Threading.Interlocked.CompareExchange<EventHandler<ProgressWaitingEventArgs>>(ref this.progressWaitingEventHandler, updated, comparand);
                     if (ReferenceEquals(progressWaitingEventHandler, comparand))
                     {
                         return;
@@ -189,8 +189,8 @@ namespace Ixtelin.MiniInstaller
                 while (true)
                 {
                     EventHandler<ProgressEventArgs> comparand = progressEventHandler;
-                    EventHandler<ProgressEventArgs> handler3 = (EventHandler<ProgressEventArgs>) Delegate.Combine(comparand, value);
-                    progressEventHandler = System.Threading.Interlocked.CompareExchange<EventHandler<ProgressEventArgs>>(ref this.progressEventHandler, handler3, comparand);
+                    EventHandler<ProgressEventArgs> updated = (EventHandler<ProgressEventArgs>) Delegate.Combine(comparand, value);
+                    progressEventHandler = System.Threading.Interlocked.CompareExchange<EventHandler<ProgressEventArgs>>(ref this.progressEventHandler, updated, comparand);
                     if (ReferenceEquals(progressEventHandler, comparand))
                     {
                         return;
@@ -203,8 +203,8 @@ namespace Ixtelin.MiniInstaller
                 while (true)
                 {
                     EventHandler<ProgressEventArgs> comparand = progressEventHandler;
-                    EventHandler<ProgressEventArgs> handler3 = (EventHandler<ProgressEventArgs>) Delegate.Remove(comparand, value);
-                    progressEventHandler = System.Threading.Interlocked.CompareExchange<EventHandler<ProgressEventArgs>>(ref this.progressEventHandler, handler3, comparand);
+                    EventHandler<ProgressEventArgs> updated = (EventHandler<ProgressEventArgs>) Delegate.Remove(comparand, value);
+                    progressEventHandler = System.Threading.Interlocked.CompareExchange<EventHandler<ProgressEventArgs>>(ref this.progressEventHandler, updated, comparand);
                     if (ReferenceEquals(progressEventHandler, comparand))
                     {
                         return;
@@ -221,8 +221,8 @@ namespace Ixtelin.MiniInstaller
                 while (true)
                 {
                     EventHandler<ProgressEventArgs> comparand = setDownloadProgressHandler;
-                    EventHandler<ProgressEventArgs> handler3 = (EventHandler<ProgressEventArgs>) Delegate.Combine(comparand, value);
-                    setDownloadProgressHandler = System.Threading.Interlocked.CompareExchange<EventHandler<ProgressEventArgs>>(ref this.setDownloadProgressHandler, handler3, comparand);
+                    EventHandler<ProgressEventArgs> updated = (EventHandler<ProgressEventArgs>) Delegate.Combine(comparand, value);
+                    setDownloadProgressHandler = System.Threading.Interlocked.CompareExchange<EventHandler<ProgressEventArgs>>(ref this.setDownloadProgressHandler, updated, comparand);
                     if (ReferenceEquals(setDownloadProgressHandler, comparand))
                     {
                         return;
@@ -235,8 +235,8 @@ namespace Ixtelin.MiniInstaller
                 while (true)
                 {
                     EventHandler<ProgressEventArgs> comparand = setDownloadProgressHandler;
-                    EventHandler<ProgressEventArgs> handler3 = (EventHandler<ProgressEventArgs>) Delegate.Remove(comparand, value);
-                    setDownloadProgressHandler = System.Threading.Interlocked.CompareExchange<EventHandler<ProgressEventArgs>>(ref this.setDownloadProgressHandler, handler3, comparand);
+                    EventHandler<ProgressEventArgs> updated = (EventHandler<ProgressEventArgs>) Delegate.Remove(comparand, value);
+                    setDownloadProgressHandler = System.Threading.Interlocked.CompareExchange<EventHandler<ProgressEventArgs>>(ref this.setDownloadProgressHandler, updated, comparand);
                     if (ReferenceEquals(setDownloadProgressHandler, comparand))
                     {
                         return;
@@ -253,8 +253,8 @@ namespace Ixtelin.MiniInstaller
                 while (true)
                 {
                     EventHandler<ProgressInfoEventArgs> comparand = progressInfoEventHandler;
-                    EventHandler<ProgressInfoEventArgs> handler3 = (EventHandler<ProgressInfoEventArgs>) Delegate.Combine(comparand, value);
-                    progressInfoEventHandler = System.Threading.Interlocked.CompareExchange<EventHandler<ProgressInfoEventArgs>>(ref this.progressInfoEventHandler, handler3, comparand);
+                    EventHandler<ProgressInfoEventArgs> updated = (EventHandler<ProgressInfoEventArgs>) Delegate.Combine(comparand, value);
+                    progressInfoEventHandler = System.Threading.Interlocked.CompareExchange<EventHandler<ProgressInfoEventArgs>>(ref this.progressInfoEventHandler, updated, comparand);
                     if (ReferenceEquals(progressInfoEventHandler, comparand))
                     {
                         return;
@@ -267,8 +267,8 @@ namespace Ixtelin.MiniInstaller
                 while (true)
                 {
                     EventHandler<ProgressInfoEventArgs> comparand = progressInfoEventHandler;
-                    EventHandler<ProgressInfoEventArgs> handler3 = (EventHandler<ProgressInfoEventArgs>) Delegate.Remove(comparand, value);
-                    progressInfoEventHandler = System.Threading.Interlocked.CompareExchange<EventHandler<ProgressInfoEventArgs>>(ref this.progressInfoEventHandler, handler3, comparand);
+                    EventHandler<ProgressInfoEventArgs> updated = (EventHandler<ProgressInfoEventArgs>) Delegate.Remove(comparand, value);
+                    progressInfoEventHandler = System.Threading.Interlocked.CompareExchange<EventHandler<ProgressInfoEventArgs>>(ref this.progressInfoEventHandler, updated, comparand);
                     if (ReferenceEquals(progressInfoEventHandler, comparand))
                     {
                         return;
@@ -285,8 +285,8 @@ namespace Ixtelin.MiniInstaller
                 while (true)
                 {
                     EventHandler<StatusEventArgs> comparand = updateNInstallManagerUIStatus;
-                    EventHandler<StatusEventArgs> handler3 = (EventHandler<StatusEventArgs>) Delegate.Combine(comparand, value);
-                    updateNInstallManagerUIStatus = System.Threading.Interlocked.CompareExchange<EventHandler<StatusEventArgs>>(ref this.updateNInstallManagerUIStatus, handler3, comparand);
+                    EventHandler<StatusEventArgs> updated = (EventHandler<StatusEventArgs>) Delegate.Combine(comparand, value);
+                    updateNInstallManagerUIStatus = System.Threading.Interlocked.CompareExchange<EventHandler<StatusEventArgs>>(ref this.updateNInstallManagerUIStatus, updated, comparand);
                     if (ReferenceEquals(updateNInstallManagerUIStatus, comparand))
                     {
                         return;
@@ -299,8 +299,8 @@ namespace Ixtelin.MiniInstaller
                 while (true)
                 {
                     EventHandler<StatusEventArgs> comparand = updateNInstallManagerUIStatus;
-                    EventHandler<StatusEventArgs> handler3 = (EventHandler<StatusEventArgs>) Delegate.Remove(comparand, value);
-                    updateNInstallManagerUIStatus = System.Threading.Interlocked.CompareExchange<EventHandler<StatusEventArgs>>(ref this.updateNInstallManagerUIStatus, handler3, comparand);
+                    EventHandler<StatusEventArgs> updated = (EventHandler<StatusEventArgs>) Delegate.Remove(comparand, value);
+                    updateNInstallManagerUIStatus = System.Threading.Interlocked.CompareExchange<EventHandler<StatusEventArgs>>(ref this.updateNInstallManagerUIStatus, updated, comparand);
                     if (ReferenceEquals(updateNInstallManagerUIStatus, comparand))
                     {
                         return;
@@ -317,8 +317,8 @@ namespace Ixtelin.MiniInstaller
                 while (true)
                 {
                     EventHandler<UnICompltedEventArgs> comparand = updateNInstallCompletedEventHandler;
-                    EventHandler<UnICompltedEventArgs> handler3 = (EventHandler<UnICompltedEventArgs>) Delegate.Combine(comparand, value);
-                    updateNInstallCompletedEventHandler = System.Threading.Interlocked.CompareExchange<EventHandler<UnICompltedEventArgs>>(ref this.updateNInstallCompletedEventHandler, handler3, comparand);
+                    EventHandler<UnICompltedEventArgs> updated = (EventHandler<UnICompltedEventArgs>) Delegate.Combine(comparand, value);
+                    updateNInstallCompletedEventHandler = System.Threading.Interlocked.CompareExchange<EventHandler<UnICompltedEventArgs>>(ref this.updateNInstallCompletedEventHandler, updated, comparand);
                     if (ReferenceEquals(updateNInstallCompletedEventHandler, comparand))
                     {
                         return;
@@ -331,8 +331,8 @@ namespace Ixtelin.MiniInstaller
                 while (true)
                 {
                     EventHandler<UnICompltedEventArgs> comparand = updateNInstallCompletedEventHandler;
-                    EventHandler<UnICompltedEventArgs> handler3 = (EventHandler<UnICompltedEventArgs>) Delegate.Remove(comparand, value);
-                    updateNInstallCompletedEventHandler = System.Threading.Interlocked.CompareExchange<EventHandler<UnICompltedEventArgs>>(ref this.updateNInstallCompletedEventHandler, handler3, comparand);
+                    EventHandler<UnICompltedEventArgs> updated = (EventHandler<UnICompltedEventArgs>) Delegate.Remove(comparand, value);
+                    updateNInstallCompletedEventHandler = System.Threading.Interlocked.CompareExchange<EventHandler<UnICompltedEventArgs>>(ref this.updateNInstallCompletedEventHandler, updated, comparand);
                     if (ReferenceEquals(updateNInstallCompletedEventHandler, comparand))
                     {
                         return;
@@ -349,8 +349,8 @@ namespace Ixtelin.MiniInstaller
                 while (true)
                 {
                     EventHandler<ProgressEventArgs> comparand = internetLostErrorHander;
-                    EventHandler<ProgressEventArgs> handler3 = (EventHandler<ProgressEventArgs>) Delegate.Combine(comparand, value);
-                    internetLostErrorHander = System.Threading.Interlocked.CompareExchange<EventHandler<ProgressEventArgs>>(ref this.internetLostErrorHander, handler3, comparand);
+                    EventHandler<ProgressEventArgs> updated = (EventHandler<ProgressEventArgs>) Delegate.Combine(comparand, value);
+                    internetLostErrorHander = System.Threading.Interlocked.CompareExchange<EventHandler<ProgressEventArgs>>(ref this.internetLostErrorHander, updated, comparand);
                     if (ReferenceEquals(internetLostErrorHander, comparand))
                     {
                         return;
@@ -363,18 +363,14 @@ namespace Ixtelin.MiniInstaller
                 while (true)
                 {
                     EventHandler<ProgressEventArgs> comparand = internetLostErrorHander;
-                    EventHandler<ProgressEventArgs> handler3 = (EventHandler<ProgressEventArgs>) Delegate.Remove(comparand, value);
-                    internetLostErrorHander = System.Threading.Interlocked.CompareExchange<EventHandler<ProgressEventArgs>>(ref this.internetLostErrorHander, handler3, comparand);
+                    EventHandler<ProgressEventArgs> updated = (EventHandler<ProgressEventArgs>) Delegate.Remove(comparand, value);
+                    internetLostErrorHander = System.Threading.Interlocked.CompareExchange<EventHandler<ProgressEventArgs>>(ref this.internetLostErrorHander, updated, comparand);
                     if (ReferenceEquals(internetLostErrorHander, comparand))
                     {
                         return;
                     }
                 }
             }
-        }
-
-        static UIInfoSender()
-        {
         }
 
         public UIInfoSender()
