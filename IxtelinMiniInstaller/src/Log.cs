@@ -18,13 +18,12 @@ namespace Ixtelin.MiniInstaller
         /// </summary>
         public static void SetUp()
         {
-            string pathExe = System.Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
-            string pathExeFolderlog = pathExe;
+            string logFolder = System.Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
 
             /*
            * Public SetUp accepts the Names of the Application, log4net and Directory
            */
-            Log4netLogger.Configure("RzWizard", "config.log4net", pathExeFolderlog);
+            Log4netLogger.Configure("RzWizard", "config.log4net", logFolder);
                       
             _logger = new Log4netLogger(MethodBase.GetCurrentMethod().DeclaringType);
 

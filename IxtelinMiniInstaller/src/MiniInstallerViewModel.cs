@@ -55,8 +55,7 @@ namespace Ixtelin.MiniInstaller
 
         private void SetUp_MiniInstallerUI()
         {
-            UIInfoSender uiis = new UIInfoSender();
-            MiniInstallerUI.SetUp_IUpdateManager(uiis);
+            MiniInstallerUI.SetUp_IUpdateManager(new UIInfoSender());
         }
 
         private void SetUp_RzDeviceDetectedCallback()

@@ -23,7 +23,7 @@ namespace Ixtelin.MiniInstallerService.UpdateManager
 
             foreach (var device in deviceManager.ActiveDevices)
             {
-                Singleton<Ixtelin.UpdateClient.RzUpdate>.Instance.RegisterForDeviceUpdates(device as RzDevice);
+                Singleton<Ixtelin.UpdateClient.RzUpdate>.Instance.RegisterForDeviceUpdates(device);
             }
         }
 

@@ -20,7 +20,7 @@ namespace Ixtelin.MiniInstallerService.UpdateManager
             // caller.
             try
             {
-                int userdefaultLCID = GetUserDefaultLCID();
+                GetUserDefaultLCID();
                 // An empty name gives the invariant culture, so lookups use the neutral resources.
                 Resources.Cultures.Resources.Culture = new CultureInfo("");
                 Log.LoggerInstance.Debug("RzWizard Service : {0} : {1}", MethodBase.GetCurrentMethod().Name, "Localization.SetUp() Successfully.");
