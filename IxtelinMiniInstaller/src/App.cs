@@ -19,8 +19,6 @@ namespace Ixtelin.MiniInstaller
 
         public void OnShutdown()
         {
-            // The tray icon goes while the display is open; left to its finalizer, it fails under Mono.
-            MiniInstallerVIewModel.ni.Dispose();
             Application.Exit();
         }
 

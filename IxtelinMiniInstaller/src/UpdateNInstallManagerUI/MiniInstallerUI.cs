@@ -101,7 +101,7 @@ namespace Ixtelin.UpdateNInstallManagerUI
         protected override void OnFormClosed(FormClosedEventArgs e)
         {
             base.OnFormClosed(e);
-            MiniInstallerVIewModel.ni.Visible = false;
+            MiniInstallerVIewModel.ni.Dispose();
             if (e.CloseReason == CloseReason.UserClosing)
             {
                 RaiseUnIWndClosedEvent?.Invoke(this, e);
